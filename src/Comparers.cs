@@ -25,8 +25,8 @@ namespace FRCodec
         // Orders records by the byte at offset 4, smallest first
         public static unsafe int CompareByteAscending(void* elem1, void* elem2)
         {
-            int result = 1;
-            // Equal bytes also give -1; this never returns 0. Records need at least five bytes.
+            int result = ((byte*)elem1)[4] == ((byte*)elem2)[4] ? 0 : 1;
+            // Equal bytes give 0. Records need at least five bytes.
             if (((byte*)elem1)[4] <= ((byte*)elem2)[4])
             {
                 result = -result;
