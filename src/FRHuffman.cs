@@ -8,7 +8,7 @@ namespace FRCodec
     {
         // Take the node at the given index, record which branch it is on
         // and mark it as a leaf
-        unsafe CHuffmanNode* PopNode (CHuffmanNode** pNodes, int nIndex, [MarshalAs(UnmanagedType.U1)] bool bRight)
+        unsafe CHuffmanNode* PopNode (CHuffmanNode** pNodes, int nIndex, bool bRight)
         {
             CHuffmanNode* pNode = pNodes [nIndex];
             
